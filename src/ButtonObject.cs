@@ -1,12 +1,5 @@
 using UnityEngine;
 
-public enum ButtonAction
-{
-    DoorOpen,
-    DoorClose,
-    PlatformStart
-}
-
 /// <summary>
 /// Shows a prompt while the player is near. On Fire2 it sends the chosen action, with this id, to
 /// everything under the root.

@@ -5,7 +5,6 @@ using UnityEngine;
 //For if we ever need it
 using UnityEngine.Rendering.PostProcessing;
 
-public enum SelectedLoop { LeftRight, ForwardBack, UpDown, none }
 [Serializable]
 [PostProcess(typeof(InvertRenderer), PostProcessEvent.AfterStack, "Game/Invert")]
 public class Invert : PostProcessEffectSettings

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts afresh: the stand-in's world, the scripts' static fields and the log.
+/// </summary>
+public abstract class GameTest
+{
+    protected readonly StringWriter log = new StringWriter();
+
+    protected GameTest()
+    {
+        Console.SetOut(log);
+        GameMaster.isInLoop = false;
+        WallCheck.selected = SelectedLoop.none;
+        LoopTest.isLoopingStatic = false;
+        Engine.Reset(Program.Scenes);
+    }
+
+    /// <summary>
+    /// Starts the game at scene 0 and lets the first level come in.
+    /// </summary>
+    protected static void StartGame()
+    {
+        Engine.Begin();
+        Engine.Run(0.5f);
+    }
+
+    /// <summary>
+    /// Makes a one-scene game of the objects that make builds, and starts it.
+    /// </summary>
+    protected static void StartScene(Action make)
+    {
+        Engine.Reset(("Test", make));
+        Engine.Begin();
+        Engine.Frame();
+    }
+
+    protected static void Press(string name)
+    {
+        Engine.Press(name);
+        Engine.Frame();
+    }
+
+    /// <summary>
+    /// The first live object of that name, parents before children.
+    /// </summary>
+    protected static GameObject Find(string name) => All().First(g => g.name == name);
+
+    protected static IEnumerable<GameObject> All() =>
+        Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects()).SelectMany(g => Tree(g.transform));
+
+    static IEnumerable<GameObject> Tree(Transform t) =>
+        new[] { t.gameObject }.Concat(Enumerable.Range(0, t.childCount).SelectMany(i => Tree(t.GetChild(i))));
+
+    protected static void Aim(Vector3 point)
+    {
+        Camera.main.transform.LookAt(point);
+        Engine.Frame();
+    }
+
+    /// <summary>
+    /// Walks the player to the point at 5 units a second, a frame at a time.
+    /// </summary>
+    protected static void Walk(Vector3 point)
+    {
+        var player = GameObject.FindWithTag("Player");
+        while (player != null && (point - player.transform.position).magnitude > 0)
+        {
+            var way = point - player.transform.position;
+            player.transform.position += way.magnitude <= 0.1f ? way : way.normalized * 0.1f;
+            Engine.Frame();
+        }
+    }
+}
