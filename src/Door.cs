@@ -18,7 +18,6 @@ public class Door : MonoBehaviour
     {
         if (startOpened)
         {
-            opened = true;
             Open();
         }
     }

@@ -35,14 +35,14 @@ public class LevelFinishTrigger : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the player finishes the level, but any collider that enters removes this component.
+    /// Only the player finishes the level and removes this component.
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
         if (other.tag == "Player")
         {
             GameMaster.ReportLevelFinished();
+            Destroy(this);
         }
-        Destroy(this);
     }
 }

@@ -70,10 +70,7 @@ public class LoopHandler : MonoBehaviour
                         }
                     }
 
-                    // After sorting, cubeCount / 2 is not the root's spatial slot (that would be
-                    // cubeCount), so the list is only ordered again after the first re-sort in
-                    // OnCubeEntered.
-                    instancedZ.Insert(cubeCount / 2, rootCube);
+                    instancedZ.Insert(cubeCount, rootCube);
 
                     break;
                 }
@@ -89,7 +86,7 @@ public class LoopHandler : MonoBehaviour
                         }
                     }
 
-                    instancedX.Insert(cubeCount / 2, rootCube);
+                    instancedX.Insert(cubeCount, rootCube);
 
                     break;
                 }
@@ -105,7 +102,7 @@ public class LoopHandler : MonoBehaviour
                         }
                     }
 
-                    instancedY.Insert(cubeCount / 2, rootCube);
+                    instancedY.Insert(cubeCount, rootCube);
 
                     break;
                 }
@@ -166,9 +163,7 @@ public class LoopHandler : MonoBehaviour
                 Transform picked = instancedX[i - 1 + (multi * cubeCount)].transform;
                 Vector3 oldPosition = picked.position;
                 picked.position = rootCube.transform.position + (Vector3.right * size.x * i * (multi == 1 ? 1 : -1));
-                // The offset passed is old minus new, the opposite sign from the one passed in
-                // OnCubeEntered.
-                UpdateMovables(picked.gameObject, oldPosition - picked.position);
+                UpdateMovables(picked.gameObject, picked.position - oldPosition);
             }
 
             for (int i = 1; i <= cubeCount; i++)
@@ -176,7 +171,7 @@ public class LoopHandler : MonoBehaviour
                 Transform picked = instancedY[i - 1 + (multi * cubeCount)].transform;
                 Vector3 oldPosition = picked.position;
                 picked.position = rootCube.transform.position + (Vector3.up * size.y * i * (multi == 1 ? 1 : -1));
-                UpdateMovables(picked.gameObject, oldPosition - picked.position);
+                UpdateMovables(picked.gameObject, picked.position - oldPosition);
             }
 
             for (int i = 1; i <= cubeCount; i++)
@@ -184,7 +179,7 @@ public class LoopHandler : MonoBehaviour
                 Transform picked = instancedZ[i - 1 + (multi * cubeCount)].transform;
                 Vector3 oldPosition = picked.position;
                 picked.position = rootCube.transform.position + (Vector3.forward * size.z * i * (multi == 1 ? 1 : -1));
-                UpdateMovables(picked.gameObject, oldPosition - picked.position);
+                UpdateMovables(picked.gameObject, picked.position - oldPosition);
             }
         }
 
@@ -357,7 +352,8 @@ public class LoopHandler : MonoBehaviour
     public bool PlayerCanChangeState()
     {
         Vector3 playerPosition = player.transform.position;
-        LoopCube currentCube = rootCube.GetComponent<LoopCube>();
+        // While looping, the walls of the cube the player stands in count.
+        LoopCube currentCube = isLooping ? TargetCube : rootCube.GetComponent<LoopCube>();
         GameObject[] currentWalls;
 
         // While looping, the active axis counts, not whatever wall is currently aimed at.

@@ -75,14 +75,14 @@ public class Walls : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds ten copies of this object along its right axis at 20-unit steps; i starts at 0, so
-    /// each side's first copy sits on the original.
+    /// Builds eight copies of this object along its right axis at 20-unit steps, four on each
+    /// side of the original.
     /// </summary>
     public void CreateCorridor(SelectedLoop selected)
     {
         auxes = new List<GameObject>();
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 1; i < 5; i++)
         {
             // A copy has its own Walls script, which runs Start on its own.
             GameObject aux = Instantiate(gameObject);
@@ -92,7 +92,7 @@ public class Walls : MonoBehaviour
             auxes.Add(aux);
         }
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 1; i < 5; i++)
         {
             GameObject aux2 = Instantiate(gameObject);
 

@@ -32,8 +32,8 @@ public class movingPlatform : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Start then runs UpdateState, so an automatic platform is stopped again whenever
-        // Data_ShouldMove returns false, including when propertyName is blank.
+        // Start then runs UpdateState, so a platform with a data link follows its field, and one
+        // without follows automatic.
         dataSource.StateChanged += UpdateState;
         if (automatic)
         {
@@ -172,7 +172,7 @@ public class movingPlatform : MonoBehaviour
     public bool Data_ShouldMove(){
         if (string.IsNullOrWhiteSpace(propertyName))
         {
-            return false;
+            return automatic;
         }
         // The field must be a public instance bool on dataSource. A missing field or the wrong
         // type throws.

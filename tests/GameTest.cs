@@ -25,10 +25,12 @@ public abstract class GameTest
     }
 
     /// <summary>
-    /// Starts the game at scene 0 and lets the first level come in.
+    /// Starts the game at scene 0 and lets the first level come in; change, if given, runs on
+    /// each scene once it is made, before it wakes.
     /// </summary>
-    protected static void StartGame()
+    protected static void StartGame(Action change = null)
     {
+        Engine.Reset(Program.Scenes.Select(s => (s.name, (Action)(() => { s.make(); change?.Invoke(); }))).ToArray());
         Engine.Begin();
         Engine.Run(0.5f);
     }
@@ -52,7 +54,7 @@ public abstract class GameTest
     /// <summary>
     /// The first live object of that name, parents before children.
     /// </summary>
-    protected static GameObject Find(string name) => All().First(g => g.name == name);
+    protected static GameObject Find(string name) => All().FirstOrDefault(g => g.name == name);
 
     protected static IEnumerable<GameObject> All() =>
         Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects()).SelectMany(g => Tree(g.transform));

@@ -1,0 +1,110 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Aiming and the loop of Level 1 (WallCheck, WallColoring, LoopInput, LoopHandler, LoopCube).
+/// </summary>
+public class LoopTests : GameTest
+{
+    class MoveRecorder : UpdatesOnMovedBehaviour
+    {
+        public Vector3 offset;
+
+        public override void OnMoved(Vector3 offset) => this.offset = offset;
+    }
+
+    static LoopHandler Handler => Find("Loop").GetComponent<LoopHandler>();
+
+    static GameObject[] Cubes => All().Where(g => g.GetComponent<LoopCube>() != null && g.activeSelf).ToArray();
+
+    static void EnterLoopAlongZ()
+    {
+        Aim(new Vector3(0, -8.2f, 10));
+        Press("Fire1");
+    }
+
+    [Fact]
+    public void TheWallInViewSelectsItsPairAndHighlightsIt()
+    {
+        StartGame();
+        Aim(new Vector3(0, -8.2f, 10));
+        Engine.Frame();
+
+        Assert.Equal(SelectedLoop.ForwardBack, WallCheck.selected);
+        Assert.Equal("Wall highlight", Find("Forward").GetComponent<MeshRenderer>().material.name);
+        Assert.Equal("Wall highlight", Find("Back").GetComponent<MeshRenderer>().material.name);
+        Assert.Equal("Wall", Find("Left").GetComponent<MeshRenderer>().material.name);
+        Assert.Equal("Wall", Find("Up").GetComponent<MeshRenderer>().material.name);
+    }
+
+    [Fact]
+    public void TheRoomRepeatsAlongTheAimedAxisAndFollowsThePlayer()
+    {
+        StartGame();
+        EnterLoopAlongZ();
+
+        Assert.True(Handler.IsLooping);
+        Assert.Equal(new[] { -80f, -60, -40, -20, 0, 20, 40, 60, 80 }, Cubes.Select(c => c.transform.position.z).OrderBy(z => z));
+        Assert.All(Cubes, c => Assert.Equal(0, c.transform.position.x));
+        Assert.All(Cubes, c => Assert.All(c.GetComponent<LoopCube>().ForwardBack, w => Assert.False(w.activeSelf)));
+
+        Walk(new Vector3(0, -9, 20));
+        Assert.Equal(new[] { -60f, -40, -20, 0, 20, 40, 60, 80, 100 }, Cubes.Select(c => c.transform.position.z).OrderBy(z => z));
+
+        Press("Fire1");
+        Assert.False(Handler.IsLooping);
+        Assert.Equal(20, Handler.rootCube.transform.position.z);
+        Assert.Single(Cubes);
+        var pooled = All().Where(g => g.GetComponent<LoopCube>() != null && g != Handler.rootCube).ToArray();
+        Assert.Equal(24, pooled.Length);
+        Assert.All(pooled, c => Assert.True(!c.activeSelf && c.GetComponentsInChildren<WallColoring>(true).All(w => w.gameObject.activeSelf)));
+        Assert.Equal(new[] { -60f, -40, -20, 0, 40, 60, 80, 100 }, pooled.Where(c => c.name.EndsWith("(Z)") || c.name == "Cube").Select(c => c.transform.position.z).OrderBy(z => z));
+    }
+
+    [Fact]
+    public void Fire1WithNoPairAimedStartsNoLoop()
+    {
+        StartGame();
+        Find("Camera").GetComponent<WallCheck>().enabled = false;
+        WallCheck.selected = SelectedLoop.none;
+        Press("Fire1");
+
+        Assert.False(Handler.IsLooping);
+        Assert.Single(Cubes);
+    }
+
+    [Fact]
+    public void Fire1NearALoopedWallOfTheCurrentCubeIsRefused()
+    {
+        StartGame();
+        EnterLoopAlongZ();
+        Walk(new Vector3(0, -9, 20));
+        Walk(new Vector3(0, -9, 29.6f));
+        Press("Fire1");
+
+        Assert.True(Handler.IsLooping);
+    }
+
+    [Fact]
+    public void WithOneCopyASideTheCubeLeftBehindStays()
+    {
+        StartGame(() => Find("Loop")?.GetComponent<LoopHandler>().cubeCount = 1);
+        EnterLoopAlongZ();
+        Walk(new Vector3(0, -9, 20));
+
+        Assert.Equal(new[] { 0f, 20, 40 }, Cubes.Select(c => c.transform.position.z).OrderBy(z => z));
+    }
+
+    [Fact]
+    public void LeavingTheLoopTellsMovedCopiesTheirMove()
+    {
+        StartGame(() => Find("Cube")?.AddComponent<MoveRecorder>());
+        EnterLoopAlongZ();
+        Walk(new Vector3(0, -9, 20));
+        Press("Fire1");
+
+        var copyOnX = All().First(g => g.name.EndsWith("(X)"));
+        Assert.Equal(20, copyOnX.GetComponent<MoveRecorder>().offset.z);
+    }
+}
