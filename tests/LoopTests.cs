@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Aiming and the loop of Level 1 (WallCheck, WallColoring, LoopInput, LoopHandler, LoopCube).
+/// Aiming and the loops: Level 1's (WallCheck, WallColoring, LoopInput, LoopHandler, LoopCube),
+/// the rebuilding one (LoopTest) and the corridor (Walls).
 /// </summary>
 public class LoopTests : GameTest
 {
@@ -106,5 +107,65 @@ public class LoopTests : GameTest
 
         var copyOnX = All().First(g => g.name.EndsWith("(X)"));
         Assert.Equal(20, copyOnX.GetComponent<MoveRecorder>().offset.z);
+    }
+
+    [Fact]
+    public void LoopTestRebuildsItsCopiesAroundTheCurrentCube()
+    {
+        StartGame(() =>
+        {
+            var loop = Find("Loop");
+            if (loop != null)
+            {
+                Object.Destroy(loop.GetComponent<LoopInput>());
+                loop.GetComponent<LoopTest>().enabled = true;
+            }
+        });
+        var loopTest = Find("Loop").GetComponent<LoopTest>();
+        float[] Copies() => loopTest.loopedObjects.Select(c => c.transform.position.z).OrderBy(z => z).ToArray();
+        EnterLoopAlongZ();
+        Assert.Equal(new[] { -80f, -60, -40, -20, 20, 40, 60, 80 }, Copies());
+
+        Walk(new Vector3(0, -9, 20));
+        Assert.Equal(20, loopTest.currentCube.transform.position.z);
+        Assert.Equal(new[] { -60f, -40, -20, 0, 40, 60, 80, 100 }, Copies());
+
+        var before = loopTest.loopedObjects;
+        Press("R");
+        Assert.Empty(loopTest.loopedObjects.Intersect(before));
+        Assert.Equal(new[] { -60f, -40, -20, 0, 40, 60, 80, 100 }, Copies());
+
+        Press("Fire1");
+        Assert.All(loopTest.loopedObjects, c => Assert.True(c == null));
+        Assert.All(loopTest.currentCube.GetComponentsInChildren<WallColoring>(true), w => Assert.True(w.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void TheCorridorHidesThePairAndRepeatsTheRoomAlongItsRight()
+    {
+        Walls walls = null;
+        StartScene(() =>
+        {
+            walls = new GameObject("Room").AddComponent<Walls>();
+            walls.transform.rotation = Quaternion.LookRotation(Vector3.right);
+            GameObject Wall(string name)
+            {
+                var wall = new GameObject(name);
+                wall.transform.parent = walls.transform;
+                return wall;
+            }
+            walls.LeftRight = new[] { Wall("Left"), Wall("Right") };
+            walls.ForwardBack = new[] { Wall("Forward"), Wall("Back") };
+            walls.UpDown = new[] { Wall("Up"), Wall("Down") };
+        });
+        walls.Deactivate(SelectedLoop.ForwardBack);
+
+        Assert.All(walls.ForwardBack, w => Assert.False(w.activeSelf));
+        var copies = All().Where(g => g.name == "Room(Clone)").Select(g => g.transform.position).ToArray();
+        Assert.All(copies, p => Assert.Equal(0, p.x, 3));
+        Assert.Equal(new[] { -80f, -60, -40, -20, 20, 40, 60, 80 }, copies.Select(p => System.MathF.Round(p.z)).OrderBy(z => z));
+
+        walls.Reactivate();
+        Assert.All(walls.LeftRight.Concat(walls.ForwardBack).Concat(walls.UpDown), w => Assert.True(w.activeSelf));
     }
 }
