@@ -42,7 +42,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public float distance;
         public Collider collider;
     }
 
@@ -149,7 +148,6 @@ namespace UnityEngine
                 {
                     point = origin + direction * enter,
                     normal = new Vector3(axis == 0 ? sign : 0, axis == 1 ? sign : 0, axis == 2 ? sign : 0),
-                    distance = enter,
                     collider = collider,
                 };
             }

@@ -58,14 +58,10 @@ namespace UnityEngine.Rendering.PostProcessing
     public sealed class PostProcessAttribute : Attribute
     {
         public readonly Type renderer;
-        public readonly PostProcessEvent eventType;
-        public readonly string menuItem;
 
         public PostProcessAttribute(Type renderer, PostProcessEvent eventType, string menuItem)
         {
             this.renderer = renderer;
-            this.eventType = eventType;
-            this.menuItem = menuItem;
         }
     }
 
