@@ -74,6 +74,9 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public Scene scene => transform.root.gameObject.ownScene;
         public bool activeSelf => active;
+
+        // Not destroyed, and in a loaded scene: what gets messages and what Find sees.
+        internal bool live => !destroyed && scene != null && scene.isLoaded;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)

@@ -100,7 +100,7 @@ namespace UnityEngine
         // Trigger messages reach disabled behaviours too, as in Unity.
         static void Tell(Collider to, Collider other, string message)
         {
-            if (to.destroyed || !to.gameObject.activeInHierarchy || !to.gameObject.scene.isLoaded)
+            if (to.destroyed || !to.gameObject.live || !to.gameObject.activeInHierarchy)
                 return;
             foreach (var behaviour in to.gameObject.components.OfType<MonoBehaviour>().ToArray())
                 Engine.Send(behaviour, message, other);
