@@ -180,18 +180,10 @@ public static class Program
         switch (words.FirstOrDefault())
         {
             case "aim" when point != null && Camera.main != null:
-                Camera.main.transform.LookAt(point.Value);
-                Frames(Engine.frameLength);
+                Aim(point.Value);
                 return true;
             case "walk" when point != null:
-                var player = GameObject.FindWithTag("Player");
-                float step = 5 * Engine.frameLength;
-                while (!quit && player != null && (point.Value - player.transform.position).magnitude > 0)
-                {
-                    var way = point.Value - player.transform.position;
-                    player.transform.position += way.magnitude <= step ? way : way.normalized * step;
-                    Engine.Frame();
-                }
+                Walk(point.Value);
                 return true;
             case "press" when words.Length == 2:
                 try
@@ -217,6 +209,31 @@ public static class Program
                 return true;
             default:
                 return false;
+        }
+    }
+
+    /// <summary>
+    /// The player's camera turns to look at the point; one frame runs.
+    /// </summary>
+    public static void Aim(Vector3 point)
+    {
+        Camera.main.transform.LookAt(point);
+        Frames(Engine.frameLength);
+    }
+
+    /// <summary>
+    /// The player walks in a straight line to the point at 5 units a second, a frame at a time,
+    /// until it is there or gone.
+    /// </summary>
+    public static void Walk(Vector3 point)
+    {
+        var player = GameObject.FindWithTag("Player");
+        float step = 5 * Engine.frameLength;
+        while (!quit && player != null && (point - player.transform.position).magnitude > 0)
+        {
+            var way = point - player.transform.position;
+            player.transform.position += way.magnitude <= step ? way : way.normalized * step;
+            Engine.Frame();
         }
     }
 

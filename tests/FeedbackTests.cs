@@ -18,7 +18,7 @@ public class FeedbackTests : GameTest
         StartGame();
         var volume = Find("Post").GetComponent<PostProcessVolume>();
         var mixer = Find("Audio").GetComponent<AudioControl>().loopedSnapshot.audioMixer;
-        Aim(new Vector3(0, -8.2f, 10));
+        Program.Aim(new Vector3(0, -8.2f, 10));
         foreach (var looped in new[] { true, false })
         {
             Press("Fire1");

@@ -61,24 +61,4 @@ public abstract class GameTest
 
     static IEnumerable<GameObject> Tree(Transform t) =>
         new[] { t.gameObject }.Concat(Enumerable.Range(0, t.childCount).SelectMany(i => Tree(t.GetChild(i))));
-
-    protected static void Aim(Vector3 point)
-    {
-        Camera.main.transform.LookAt(point);
-        Engine.Frame();
-    }
-
-    /// <summary>
-    /// Walks the player to the point at 5 units a second, a frame at a time.
-    /// </summary>
-    protected static void Walk(Vector3 point)
-    {
-        var player = GameObject.FindWithTag("Player");
-        while (player != null && (point - player.transform.position).magnitude > 0)
-        {
-            var way = point - player.transform.position;
-            player.transform.position += way.magnitude <= 0.1f ? way : way.normalized * 0.1f;
-            Engine.Frame();
-        }
-    }
 }

@@ -21,7 +21,7 @@ public class LoopTests : GameTest
 
     static void EnterLoopAlongZ()
     {
-        Aim(new Vector3(0, -8.2f, 10));
+        Program.Aim(new Vector3(0, -8.2f, 10));
         Press("Fire1");
     }
 
@@ -29,7 +29,7 @@ public class LoopTests : GameTest
     public void TheWallInViewSelectsItsPairAndHighlightsIt()
     {
         StartGame();
-        Aim(new Vector3(0, -8.2f, 10));
+        Program.Aim(new Vector3(0, -8.2f, 10));
         Engine.Frame();
 
         Assert.Equal(SelectedLoop.ForwardBack, WallCheck.selected);
@@ -50,7 +50,7 @@ public class LoopTests : GameTest
         Assert.All(Cubes, c => Assert.Equal(0, c.transform.position.x));
         Assert.All(Cubes, c => Assert.All(c.GetComponent<LoopCube>().ForwardBack, w => Assert.False(w.activeSelf)));
 
-        Walk(new Vector3(0, -9, 20));
+        Program.Walk(new Vector3(0, -9, 20));
         Assert.Equal(new[] { -60f, -40, -20, 0, 20, 40, 60, 80, 100 }, Cubes.Select(c => c.transform.position.z).OrderBy(z => z));
 
         Press("Fire1");
@@ -80,8 +80,8 @@ public class LoopTests : GameTest
     {
         StartGame();
         EnterLoopAlongZ();
-        Walk(new Vector3(0, -9, 20));
-        Walk(new Vector3(0, -9, 29.6f));
+        Program.Walk(new Vector3(0, -9, 20));
+        Program.Walk(new Vector3(0, -9, 29.6f));
         Press("Fire1");
 
         Assert.True(Handler.IsLooping);
@@ -92,7 +92,7 @@ public class LoopTests : GameTest
     {
         StartGame(() => Find("Loop")?.GetComponent<LoopHandler>().cubeCount = 1);
         EnterLoopAlongZ();
-        Walk(new Vector3(0, -9, 20));
+        Program.Walk(new Vector3(0, -9, 20));
 
         Assert.Equal(new[] { 0f, 20, 40 }, Cubes.Select(c => c.transform.position.z).OrderBy(z => z));
     }
@@ -102,7 +102,7 @@ public class LoopTests : GameTest
     {
         StartGame(() => Find("Cube")?.AddComponent<MoveRecorder>());
         EnterLoopAlongZ();
-        Walk(new Vector3(0, -9, 20));
+        Program.Walk(new Vector3(0, -9, 20));
         Press("Fire1");
 
         var copyOnX = All().First(g => g.name.EndsWith("(X)"));
@@ -126,7 +126,7 @@ public class LoopTests : GameTest
         EnterLoopAlongZ();
         Assert.Equal(new[] { -80f, -60, -40, -20, 20, 40, 60, 80 }, Copies());
 
-        Walk(new Vector3(0, -9, 20));
+        Program.Walk(new Vector3(0, -9, 20));
         Assert.Equal(20, loopTest.currentCube.transform.position.z);
         Assert.Equal(new[] { -60f, -40, -20, 0, 40, 60, 80, 100 }, Copies());
 
