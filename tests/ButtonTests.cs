@@ -58,12 +58,7 @@ public class ButtonTests : GameTest
     [Fact]
     public void ADoorThatStartsOpenedHidesItsGeometryUntilClosed()
     {
-        StartGame(() =>
-        {
-            var door = Find("Blue door")?.GetComponent<Door>();
-            if (door)
-                door.startOpened = true;
-        });
+        StartGame<Door>("Blue door", door => door.startOpened = true);
         Assert.False(Find("Blue door geometry").activeSelf);
         Find("Blue door").GetComponent<Door>().DoorClose("blue");
         Assert.True(Find("Blue door geometry").activeSelf);

@@ -36,6 +36,18 @@ public abstract class GameTest
     }
 
     /// <summary>
+    /// Starts the game with a change to the component T of the object of that name, made in the
+    /// scene that holds it.
+    /// </summary>
+    protected static void StartGame<T>(string name, Action<T> change) where T : Component =>
+        StartGame(() =>
+        {
+            var target = Find(name)?.GetComponent<T>();
+            if (target)
+                change(target);
+        });
+
+    /// <summary>
     /// Makes a one-scene game of the objects that make builds, and starts it.
     /// </summary>
     protected static void StartScene(Action make)

@@ -34,15 +34,12 @@ public class LevelFlowTests : GameTest
     [Fact]
     public void SomethingElseAtTheFinishFirstLeavesItToThePlayer()
     {
-        StartGame(() =>
+        StartGame<LevelFinishTrigger>("Finish", finish =>
         {
-            if (Find("Finish") != null)
-            {
-                var crate = new GameObject("Crate");
-                crate.transform.position = new Vector3(0, -9, 40);
-                crate.AddComponent<BoxCollider>();
-                crate.AddComponent<Rigidbody>();
-            }
+            var crate = new GameObject("Crate");
+            crate.transform.position = finish.transform.position;
+            crate.AddComponent<BoxCollider>();
+            crate.AddComponent<Rigidbody>();
         });
         Player.transform.position = new Vector3(0, -9, 40);
         Engine.Run(1);
@@ -53,14 +50,10 @@ public class LevelFlowTests : GameTest
     [Fact]
     public void AFinishOnATimerReportsByItself()
     {
-        StartGame(() =>
+        StartGame<LevelFinishTrigger>("Finish", finish =>
         {
-            var finish = Find("Finish")?.GetComponent<LevelFinishTrigger>();
-            if (finish)
-            {
-                finish.nextLevelOnTimer = true;
-                finish.timer = 1;
-            }
+            finish.nextLevelOnTimer = true;
+            finish.timer = 1;
         });
         Engine.Run(2);
 
@@ -70,12 +63,7 @@ public class LevelFlowTests : GameTest
     [Fact]
     public void TheLevelAfterTheLastIsNotLoadedAndTheScreenStaysBlack()
     {
-        StartGame(() =>
-        {
-            var master = Find("GameMaster")?.GetComponent<GameMaster>();
-            if (master)
-                master.maxLevelId = 2;
-        });
+        StartGame<GameMaster>("GameMaster", master => master.maxLevelId = 2);
         Player.transform.position = new Vector3(0, -9, 40);
         Engine.Run(1.5f);
 

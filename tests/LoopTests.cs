@@ -90,7 +90,7 @@ public class LoopTests : GameTest
     [Fact]
     public void WithOneCopyASideTheCubeLeftBehindStays()
     {
-        StartGame(() => Find("Loop")?.GetComponent<LoopHandler>().cubeCount = 1);
+        StartGame<LoopHandler>("Loop", handler => handler.cubeCount = 1);
         EnterLoopAlongZ();
         Program.Walk(new Vector3(0, -9, 20));
 
@@ -100,7 +100,7 @@ public class LoopTests : GameTest
     [Fact]
     public void LeavingTheLoopTellsMovedCopiesTheirMove()
     {
-        StartGame(() => Find("Cube")?.AddComponent<MoveRecorder>());
+        StartGame<LoopCube>("Cube", cube => cube.gameObject.AddComponent<MoveRecorder>());
         EnterLoopAlongZ();
         Program.Walk(new Vector3(0, -9, 20));
         Press("Fire1");
@@ -112,14 +112,10 @@ public class LoopTests : GameTest
     [Fact]
     public void LoopTestRebuildsItsCopiesAroundTheCurrentCube()
     {
-        StartGame(() =>
+        StartGame<LoopTest>("Loop", loopTest =>
         {
-            var loop = Find("Loop");
-            if (loop != null)
-            {
-                Object.Destroy(loop.GetComponent<LoopInput>());
-                loop.GetComponent<LoopTest>().enabled = true;
-            }
+            Object.Destroy(loopTest.GetComponent<LoopInput>());
+            loopTest.enabled = true;
         });
         var loopTest = Find("Loop").GetComponent<LoopTest>();
         float[] Copies() => loopTest.loopedObjects.Select(c => c.transform.position.z).OrderBy(z => z).ToArray();

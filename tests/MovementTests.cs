@@ -29,14 +29,10 @@ public class MovementTests : GameTest
     [Fact]
     public void AnAutomaticPlatformWithNoDataLinkMoves()
     {
-        StartGame(() =>
+        StartGame<movingPlatform>("Platform", platform =>
         {
-            var platform = Find("Platform")?.GetComponent<movingPlatform>();
-            if (platform)
-            {
-                platform.propertyName = "";
-                platform.automatic = true;
-            }
+            platform.propertyName = "";
+            platform.automatic = true;
         });
         Assert.NotEqual(BodyXAt(1), BodyXAt(1.5f));
     }
