@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ButtonObject : MonoBehaviour
 {
-    public float buttonRange = 2.0f;
+    public float buttonRange = 3.0f;
     private GameObject player;
     public GameObject buttonText;
     public string id;
@@ -19,9 +19,9 @@ public class ButtonObject : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Needs an object tagged Player, found once in Start. The prompt shows only within 3 units
-        // of it.
-        if (Vector3.Magnitude(transform.position - player.transform.position) < 3f)
+        // Needs an object tagged Player, found once in Start. The prompt shows only within
+        // buttonRange of it.
+        if (Vector3.Magnitude(transform.position - player.transform.position) < buttonRange)
         {
             buttonText.SetActive(true);
             if (Input.GetButtonDown("Fire2"))

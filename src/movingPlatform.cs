@@ -32,15 +32,17 @@ public class movingPlatform : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Start then runs UpdateState, so a platform with a data link follows its field, and one
-        // without follows automatic.
+        // An automatic platform starts whatever its field says; any other follows UpdateState.
+        // Later changes of the field are followed by both.
         dataSource.StateChanged += UpdateState;
         if (automatic)
         {
             StartPlatform();
         }
-
-        UpdateState();
+        else
+        {
+            UpdateState();
+        }
     }
 
 

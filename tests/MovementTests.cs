@@ -27,12 +27,19 @@ public class MovementTests : GameTest
     }
 
     [Fact]
-    public void AnAutomaticPlatformWithNoDataLinkMoves()
+    public void AnAutomaticPlatformMovesWithNoDataLinkOrAFalseField()
     {
         StartGame<movingPlatform>("Platform", platform =>
         {
             platform.propertyName = "";
             platform.automatic = true;
+        });
+        Assert.NotEqual(BodyXAt(1), BodyXAt(1.5f));
+
+        StartGame<movingPlatform>("Platform", platform =>
+        {
+            platform.automatic = true;
+            ((Belvedex_LevelData)platform.dataSource).Move_Platform = false;
         });
         Assert.NotEqual(BodyXAt(1), BodyXAt(1.5f));
     }
