@@ -49,10 +49,10 @@ public class LoopCube : MonoBehaviour
     {
         if (other.tag == "Player")
         {
-            LoopHandler loopH = transform.parent.GetComponent<LoopHandler>();
-            if (loopH.TargetCube != this)
+            LoopHandler loopHandler = transform.parent.GetComponent<LoopHandler>();
+            if (loopHandler.TargetCube != this)
             {
-                loopH.OnCubeEntered(this);
+                loopHandler.OnCubeEntered(this);
             }
         }
     }

@@ -223,10 +223,10 @@ public class LoopHandler : MonoBehaviour
             return;
         }
 
-        Debug.Log($"Enter into: {targetCube.name} with direction {dir.ToString()}; int: {dirsumInt}");
+        Debug.Log($"Enter into: {targetCube.name} with direction {dir}; int: {dirsumInt}");
 
         GameObject moved = null;
-        Vector3 copy;
+        Vector3 oldPosition;
 
         switch (direction)
         {
@@ -236,16 +236,16 @@ public class LoopHandler : MonoBehaviour
                 if (dirsumInt == -1)
                 {
                     moved = instancedY.Last();
-                    copy = moved.transform.position;
+                    oldPosition = moved.transform.position;
                     moved.transform.position = instancedY.First().transform.position + (size.y * dir);
-                    UpdateMovables(moved, moved.transform.position - copy);
+                    UpdateMovables(moved, moved.transform.position - oldPosition);
                 }
                 else if (dirsumInt == 1)
                 {
                     moved = instancedY.First();
-                    copy = moved.transform.position;
+                    oldPosition = moved.transform.position;
                     moved.transform.position = instancedY.Last().transform.position + (size.y * dir);
-                    UpdateMovables(moved, moved.transform.position - copy);
+                    UpdateMovables(moved, moved.transform.position - oldPosition);
                 }
 
                 // Re-sorting keeps First/Last as the row ends for the next step.
@@ -256,16 +256,16 @@ public class LoopHandler : MonoBehaviour
                 if (dirsumInt == -1)
                 {
                     moved = instancedZ.Last();
-                    copy = moved.transform.position;
+                    oldPosition = moved.transform.position;
                     moved.transform.position = instancedZ.First().transform.position + (size.z * dir);
-                    UpdateMovables(moved, moved.transform.position - copy);
+                    UpdateMovables(moved, moved.transform.position - oldPosition);
                 }
                 else if (dirsumInt == 1)
                 {
                     moved = instancedZ.First();
-                    copy = moved.transform.position;
+                    oldPosition = moved.transform.position;
                     moved.transform.position = instancedZ.Last().transform.position + (size.z * dir);
-                    UpdateMovables(moved, moved.transform.position - copy);
+                    UpdateMovables(moved, moved.transform.position - oldPosition);
                 }
 
                 instancedZ.Sort(SortInstancedByAxisZ);
@@ -275,16 +275,16 @@ public class LoopHandler : MonoBehaviour
                 if (dirsumInt == -1)
                 {
                     moved = instancedX.Last();
-                    copy = moved.transform.position;
+                    oldPosition = moved.transform.position;
                     moved.transform.position = instancedX.First().transform.position + (size.x * dir);
-                    UpdateMovables(moved, moved.transform.position - copy);
+                    UpdateMovables(moved, moved.transform.position - oldPosition);
                 }
                 else if (dirsumInt == 1)
                 {
                     moved = instancedX.First();
-                    copy = moved.transform.position;
+                    oldPosition = moved.transform.position;
                     moved.transform.position = instancedX.Last().transform.position + (size.x * dir);
-                    UpdateMovables(moved, moved.transform.position - copy);
+                    UpdateMovables(moved, moved.transform.position - oldPosition);
                 }
 
                 instancedX.Sort(SortInstancedByAxisX);
@@ -461,28 +461,25 @@ public class LoopHandler : MonoBehaviour
 
     private int SortInstancedByAxisX(GameObject a, GameObject b)
     {
-        // CompareTo() method
         return SortAxis(a, b, (o) => o.transform.position.x);
     }
 
     private int SortInstancedByAxisY(GameObject a, GameObject b)
     {
-        // CompareTo() method
         return SortAxis(a, b, (o) => o.transform.position.y);
     }
 
     private int SortInstancedByAxisZ(GameObject a, GameObject b)
     {
-        // CompareTo() method
         return SortAxis(a, b, (o) => o.transform.position.z);
     }
 
     /// <summary>
     /// Never returns 0, so equal positions still get a fixed, if arbitrary, order.
     /// </summary>
-    private int SortAxis(GameObject a, GameObject b, System.Func<GameObject, float> Selector)
+    private int SortAxis(GameObject a, GameObject b, System.Func<GameObject, float> selector)
     {
-        if (Selector(a) > Selector(b))
+        if (selector(a) > selector(b))
         {
             return 1;
         }
