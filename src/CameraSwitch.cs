@@ -17,15 +17,15 @@ public class CameraSwitch : MonoBehaviour
     public void NextCamera()
     {
         // Wraps to the first object after the last: with three objects, index 2 goes to 0.
-        int nextactiveObject = m_CurrentActiveObject + 1 >= objects.Length ? 0 : m_CurrentActiveObject + 1;
+        int nextActiveObject = m_CurrentActiveObject + 1 >= objects.Length ? 0 : m_CurrentActiveObject + 1;
 
         for (int i = 0; i < objects.Length; i++)
         {
             // Exactly one object is left active and all others are switched off.
-            objects[i].SetActive(i == nextactiveObject);
+            objects[i].SetActive(i == nextActiveObject);
         }
 
-        m_CurrentActiveObject = nextactiveObject;
+        m_CurrentActiveObject = nextActiveObject;
         text.text = objects[m_CurrentActiveObject].name;
     }
     

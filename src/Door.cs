@@ -75,10 +75,10 @@ public class Door : MonoBehaviour
     {
         float time = .3f;
         float t = 0f;
-        float starsScale = transform.localScale.y;
+        float startScale = transform.localScale.y;
         while (t < time)
         {
-            float scale = Mathf.Lerp(starsScale, endScale, t / time);
+            float scale = Mathf.Lerp(startScale, endScale, t / time);
             transform.localScale = new Vector3(transform.localScale.x, scale, transform.localScale.z);
             t += Time.deltaTime;
             yield return null;

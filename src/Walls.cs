@@ -94,11 +94,11 @@ public class Walls : MonoBehaviour
 
         for (int i = 1; i < 5; i++)
         {
-            GameObject aux2 = Instantiate(gameObject);
+            GameObject aux = Instantiate(gameObject);
 
-            aux2.transform.position = aux2.transform.position + transform.right * -20f * i;
+            aux.transform.position = aux.transform.position + transform.right * -20f * i;
 
-            auxes.Add(aux2);
+            auxes.Add(aux);
         }
     }
 }

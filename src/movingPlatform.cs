@@ -208,12 +208,12 @@ public class movingPlatform : MonoBehaviour
 
     protected bool ComputeOffset(bool shouldRevert, float startTime, int currentLoopIndex){
         var startingPoint = startPoint.transform.position;
-        var endPointTemp = endPoint.transform.position;
+        var endingPoint = endPoint.transform.position;
         if(shouldRevert){
             startingPoint = endPoint.transform.position;
-            endPointTemp = startPoint.transform.position;
+            endingPoint = startPoint.transform.position;
         }
-        var magnitude = Vector3.Magnitude(startingPoint - endPointTemp);
+        var magnitude = Vector3.Magnitude(startingPoint - endingPoint);
         // This is the fraction through the current leg. With speed 2, length 4 and time 5, 10%4=2
         // gives 0.5.
         float numberLerped = ((Time.time+startTime) * speed) % magnitude / magnitude;
@@ -222,7 +222,7 @@ public class movingPlatform : MonoBehaviour
             return false;
         }
 
-        platform.transform.position = Vector3.Lerp(startingPoint, endPointTemp, numberLerped);
+        platform.transform.position = Vector3.Lerp(startingPoint, endingPoint, numberLerped);
         return true;
     }
 }
