@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-//For if we ever need it
 using UnityEngine.Rendering.PostProcessing;
 
 [Serializable]
@@ -45,7 +44,6 @@ public class PostprocessHandler : MonoBehaviour
     IEnumerator UpdateCoroutine(bool isLoop)
     {
         var time = 0f;
-        var maxTime = volume.weight;
         var current = volume.weight;
 
         // With 0.75, the weight ramps toward 1 for 0.375s, then back to 0 for 0.375s.
@@ -54,14 +52,14 @@ public class PostprocessHandler : MonoBehaviour
         {
 
             yield return new WaitForEndOfFrame();
-            volume.weight = Mathf.Lerp(current, 1, time / (transitionLength / 2));
+            volume.weight = Mathf.Lerp(current, 1, time / firstLoopLength);
             time += Time.deltaTime;
         }
         current = volume.weight;
         while (time < transitionLength)
         {
             yield return new WaitForEndOfFrame();
-            volume.weight = Mathf.Lerp(current, 0f, (time - firstLoopLength) / (transitionLength / 2));
+            volume.weight = Mathf.Lerp(current, 0f, (time - firstLoopLength) / firstLoopLength);
             time += Time.deltaTime;
         }
         // This forces exactly 0, since the last lerp step can stop short of it.
